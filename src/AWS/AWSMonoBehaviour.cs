@@ -1,0 +1,10 @@
+/*
+ * Empty MonoBehaviour base type with no members of its own.
+ */
+using UnityEngine;
+
+namespace Fenrivel.AWS {
+	public class AWSMonoBehaviour : MonoBehaviour {
+
+	}
+}
