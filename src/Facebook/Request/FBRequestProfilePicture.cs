@@ -105,9 +105,12 @@ namespace Fenrivel.Facebook.Request
             }
 
             Dictionary<string, string> formData = new Dictionary<string, string>();
+            formData.Add("type", GetStringEnumSize(_pictureSize));
+            formData.Add("width", _restrictWidth.ToString());
+            formData.Add("height", _restrictHeight.ToString());
 
             // The path is the user ID followed by /picture, so ID 123 gives "/123/picture"; the
-            // form data stays empty.
+            // form data asks for the picture's size.
             string url = string.Format("/{0}/picture", _userID);
             pm_facebookManager.API(url, HttpMethod.GET, _requestHandle.OnFBResultCallBack, formData);
         }

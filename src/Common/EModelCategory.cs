@@ -1,0 +1,9 @@
+/*
+ * The two customizable models of a player: the bike and the rider.
+ */
+namespace Fenrivel {
+public enum EModelCategory {
+	BIKE,
+	HUMANOID,
+}
+}
