@@ -3,7 +3,7 @@
  * to its me_onAuthorizeError event, a failure outside the login-management commands pauses the
  * game and shows a GameLoginWarningPopup whose hide callback quits the application. When no such
  * popup can be shown, it quits at once. _isShowingPopup keeps a second failure from opening
- * another popup, and Destroy removes the subscription.
+ * another popup, and OnDestroy removes the subscription.
  */
 #region using region
 using Fenrivel.Config;
@@ -84,7 +84,7 @@ namespace Fenrivel.AWS {
 			Quit();
 		}
 
-		protected virtual void Destroy() {
+		protected virtual void OnDestroy() {
 			if(_elasticBeanStalk != null) {
 				_elasticBeanStalk.me_onAuthorizeError -= OnAuthorizeError;
 			}
