@@ -182,7 +182,7 @@ namespace Fenrivel.AWS {
 		/// Compare 2 query strings follow AWS version 4 rules.
 		/// </summary>
 		private static int CompareQueryString(KeyValuePair<string, string> a, KeyValuePair<string, string> b) {
-			return a.Key.CompareTo(b.Key);
+			return string.CompareOrdinal(a.Key, b.Key);
 		}
 
 		/// <summary>

@@ -108,7 +108,7 @@ namespace Fenrivel.AWS {
 
 			// firstIndex and lastIndex bracket the text between leading and trailing spaces; for "
 			// a   b  " they are 2 and 6.
-			int firstIndex = 0;
+			int firstIndex = headerValue.Length;//All spaces: nothing is copied.
 			int lastIndex = headerValue.Length - 1;
 			for(int i = 0; i < headerValue.Length; i++) {
 				if(headerValue[i] != ' ') {

@@ -209,12 +209,12 @@ namespace Fenrivel.AWS {
 				int s3GeneralStart = _endPointURL.IndexOf("s3.amazonaws.");
 				int s3ExternalStart = _endPointURL.IndexOf("s3-external-1.amazonaws");
 
-				// Hosts are checked in order: the IAM host, an S3 host with a region after 's3-',
-				// a general or external S3 host, then the generic service.region form.
+				// Hosts are checked in order: the IAM host, an S3 host with a region after 's3-'
+				// (not s3-external-1), a general or external S3 host, then the generic service.region form.
 				if(iamStart > 0 && iamStart < endNamespaceIndex) {//Found IAM without region. Such as iam.amazonaws.com
 					serviceNamespace = "iam";
 					region = "us-east-1";
-				} else if(s3Start > 0 && s3Start < endNamespaceIndex) {//Found S3 Url with region, eg. s3-us-west-2.amazonaws.com;		
+				} else if(s3Start > 0 && s3Start < endNamespaceIndex && s3Start != s3ExternalStart) {//Found S3 Url with region, eg. s3-us-west-2.amazonaws.com;		
 					serviceNamespace = "s3";
 					region = _endPointURL.Substring(s3Start + 3, endNamespaceIndex - s3Start - 3);
 				} else if((s3GeneralStart > 0 && s3GeneralStart < endNamespaceIndex) || (s3ExternalStart > 0 && s3ExternalStart < endNamespaceIndex)) {//IAM and General S3 have not region.
