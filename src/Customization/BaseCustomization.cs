@@ -90,7 +90,7 @@ public abstract class BaseCustomization : MonoBehaviour {
 			PartCustomElement partElement = _assetCollection.m_customElementDict[element.Value];
 			MeshRendererWarper warper = _warpers[element.Key];
 			warper.m_shareMesh = partElement.m_mesh;
-			warper.m_shareMaterial = CreateMaterial(partElement, info);
+			warper.m_shareMaterial = CreateMaterial(warper.m_shareMaterial, partElement, info);
 			warper.SetBone(m_boneRoot, partElement.m_boneInfo);
 		}
 		m_modelType = info.m_modelType;
@@ -106,11 +106,11 @@ public abstract class BaseCustomization : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// The element's base texture, tinted with the look's colour of the first mask channel the
-	/// element has.
+	/// A copy of the renderer's material with the element's base texture, tinted with the look's
+	/// colour of the first mask channel the element has.
 	/// </summary>
-	private Material CreateMaterial(PartCustomElement partElement, CustomSerializeInfo info) {
-		Material material = new Material();
+	private Material CreateMaterial(Material source, PartCustomElement partElement, CustomSerializeInfo info) {
+		Material material = new Material(source);
 		material.name = partElement.m_id;
 		material.mainTexture = partElement.m_baseTexture;
 		foreach(KeyValuePair<EColorMask, string> color in info.m_colors) {
