@@ -131,9 +131,9 @@ namespace Fenrivel
 		        }
 			
 		        _cachRigidbody.isKinematic = false;
-		        // Checked against the lowest point reached before this frame, since the block below
-		        // moves it down to the current height.
-		        if(_cachRigidbody.position.y < _lowestPoint - 10.0f)
+		        // Checked against the lowest point reached before this frame (none before the first),
+		        // since the block below moves it down to the current height.
+		        if(_lowestPoint != float.MaxValue && _cachRigidbody.position.y < _lowestPoint - 10.0f)
 		        {
 		        	Destroy(this.gameObject);
 		        	return;

@@ -125,8 +125,8 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get; set; }
 		public Vector3 localScale { get; set; } = Vector3.one;
 
-		/// <summary>Re-parents keeping the local values.</summary>
-		public Transform parent { get => parentRaw; set => SetParent(value, true); }
+		/// <summary>Re-parents keeping the world position, as Unity does.</summary>
+		public Transform parent { get => parentRaw; set { Vector3 p = position; SetParent(value, true); position = p; } }
 
 		internal void SetParent(Transform value, bool awake)
 		{
