@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Backend;
 using Fenrivel.BikePlayer.Profile;
 using Fenrivel.Factory;
@@ -6,10 +7,11 @@ using Xunit;
 
 public class ProfileTests
 {
-    const string Users = "{\"1001\": {\"level\": 2, \"playCount\": 5, \"hearts\": 3, \"loginBonus\": {\"type\": \"daily\", \"bonus\": {\"count\": 3, \"coins\": 100}}}}";
+    const string Users = "{\"1001\": {\"level\": 2, \"playCount\": 5, \"hearts\": 3, \"loginBonus\": {\"type\": \"daily\", \"bonus\": {\"count\": 3, \"coins\": 100}}}, \"1002\": {\"level\": 4}}";
 
+    // Log in and save; another user's profile through ProfileManager; a failed load; log out.
     [Fact]
-    public void LogInLoadsTheDocumentAndSaveStoresIt()
+    public void LogInLoadSaveOtherProfilesAndLogOut()
     {
         using (BackendServer server = TestSupport.StartBackend(Users))
         {
@@ -28,6 +30,24 @@ public class ProfileTests
             profile.m_currentLevel = 3;
             profile.SaveProfile();
             TestSupport.RunUntil(() => server.GetDocument("1001").Contains("\"level\":3"));
+
+            ProfileManager manager = ApplicationFactory.GetProfileManager();
+            List<string> each = new List<string>();
+            manager.me_onFinishLoadingEachProfile += (err, data, loading, p) => each.Add(p.m_userID + " " + data + " " + loading + " " + err);
+            PlayerProfile other = manager.GetOrLoadProfile("1002", EProfileAWSDataFlag.CHARACTER_INFO, 0);
+            TestSupport.RunUntil(() => manager.IsProfileDataReady("1002", EProfileAWSDataFlag.CHARACTER_INFO));
+            Assert.Equal(4, other.m_currentLevel);
+            Assert.False(manager.IsProfileDataReady("1002", EProfileAWSDataFlag.ESKIN_SET));
+            server.Stop();
+            manager.GetOrLoadProfile("1002", EProfileAWSDataFlag.ESKIN_SET, 0);
+            TestSupport.RunUntil(() => each.Count == 2);
+            Assert.Equal(new[] { "1002 CHARACTER_INFO DONE ", "1002 NONE FAILED Couldn't connect to host" }, each);
+
+            PlayerProfile unloaded = null;
+            profile.me_onUnloadedProfileAWS += p => unloaded = p;
+            profile.LogOut();
+            Assert.Same(profile, unloaded);
+            Assert.False(profile.m_isLogIn);
         }
     }
 }

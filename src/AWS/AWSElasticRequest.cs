@@ -1,6 +1,7 @@
 /*
  * Sends a request to the backend as a Unity coroutine, repeating the send with growing waits while
- * the host cannot be reached and retries remain. It then maps authorization error codes to
+ * the host cannot be reached or is busy (InternalServerError, ProvisionedThroughputExceededException)
+ * and retries remain. It then maps authorization error codes to
  * D_OnAuthorizeError and hands the last AWSElasticReponse to the callback. The retry budget and
  * backoff come from IAWSRetryConfig at construction and belong to this instance.
  */
@@ -63,8 +64,9 @@ namespace Fenrivel.AWS {
 				response = new AWSElasticReponse(www);
 				if(string.IsNullOrEmpty(response.m_error) == false) {
 					// With m_maxRetry 2, an unreachable host gets up to three attempts; with 0,
-					// the first error is returned at once.
-					if(_retryCount > 0) {
+					// the first error is returned at once. Error codes are read even with no
+					// retry left, so authorization errors always reach _onAuthorizeError.
+					if(_retryCount > 0 || response.m_errCode != null) {
 						Debug.Log(response.m_error);
 						if(response.m_cloudntConnectToHost) {
 							_retryCount--;
@@ -74,10 +76,11 @@ namespace Fenrivel.AWS {
 							string command = new System.Uri(_endPointURL).AbsolutePath;
 							Debug.Log("Error:" + response.m_errCode + " command:" + command);
 
-							if(response.m_errCode == "ProvisionedThroughputExceededException" || response.m_errCode == "InternalServerError") {
+							if(_retryCount > 0 && (response.m_errCode == "ProvisionedThroughputExceededException" || response.m_errCode == "InternalServerError")) {
 								_retryCount--;
 								float delay = _expoBackoff.IncreaseCollisionAndGetDelay();
 								yield return new WaitForSeconds(delay);
+								continue;
 							} else if(_onAuthorizeError != null) {
 								// Only these two codes reach the authorization callback, and the
 								// handler runs before _onCallback receives the response.
