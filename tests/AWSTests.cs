@@ -98,8 +98,8 @@ public class AWSTests
 			float start = Time.time;
 			run(FreeUrl() + "/x", config);
 			Assert.InRange(Time.time - start, expected, expected + 1.9f);
-			run(url + "/b", noRetry);
-			run(url + "/c", noRetry);
+			run(url + "/b", config);
+			run(url + "/c", config);
 		}
 		Assert.Equal(new[] { "1 True  ", "2 False  body", "3 True  ", "/b FB_TOKEN_ERROR", "4 False InvalidLoginAccessToken ", "/c DONT_HAVE_TOKEN_OR_ID", "5 False NoAccessTokenOrID " }, log);
 	}

@@ -64,9 +64,8 @@ namespace Fenrivel.AWS {
 				response = new AWSElasticReponse(www);
 				if(string.IsNullOrEmpty(response.m_error) == false) {
 					// With m_maxRetry 2, an unreachable host gets up to three attempts; with 0,
-					// the first error is returned at once. Error codes are read even with no
-					// retry left, so authorization errors always reach _onAuthorizeError.
-					if(_retryCount > 0 || response.m_errCode != null) {
+					// the first error is returned at once.
+					if(_retryCount > 0) {
 						Debug.Log(response.m_error);
 						if(response.m_cloudntConnectToHost) {
 							_retryCount--;
@@ -76,7 +75,7 @@ namespace Fenrivel.AWS {
 							string command = new System.Uri(_endPointURL).AbsolutePath;
 							Debug.Log("Error:" + response.m_errCode + " command:" + command);
 
-							if(_retryCount > 0 && (response.m_errCode == "ProvisionedThroughputExceededException" || response.m_errCode == "InternalServerError")) {
+							if(response.m_errCode == "ProvisionedThroughputExceededException" || response.m_errCode == "InternalServerError") {
 								_retryCount--;
 								float delay = _expoBackoff.IncreaseCollisionAndGetDelay();
 								yield return new WaitForSeconds(delay);

@@ -93,7 +93,7 @@ namespace UnityEngine
 			return new Texture2D(b[16] << 24 | b[17] << 16 | b[18] << 8 | b[19], b[20] << 24 | b[21] << 16 | b[22] << 8 | b[23]);
 		}
 
-		public static string EscapeURL(string s) => Uri.EscapeDataString(s);
+		public static string EscapeURL(string s) => s == null ? null : Uri.EscapeDataString(s);
 
 		public void Dispose()
 		{
