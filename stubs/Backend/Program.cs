@@ -1,3 +1,5 @@
+// Starts the backend stand-in (BackendServer) from the command line: Backend <port> [dataFile].
+// It serves on 127.0.0.1 until stopped (Ctrl-C or SIGTERM).
 using System;
 using System.Threading;
 

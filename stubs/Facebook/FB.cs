@@ -30,7 +30,6 @@ namespace Facebook.Unity
     {
         string Error { get; }
         IDictionary<string, object> ResultDictionary { get; }
-        string RawResult { get; }
     }
 
     public interface IGraphResult : IResult
@@ -48,7 +47,6 @@ namespace Facebook.Unity
     {
         public string Error { get; set; }
         public IDictionary<string, object> ResultDictionary { get; set; }
-        public string RawResult { get { return MiniJSON.Json.Serialize(ResultDictionary); } }
         public Texture2D Texture { get; set; }
         public string RequestID { get; set; }
         public IEnumerable<string> To { get; set; }
