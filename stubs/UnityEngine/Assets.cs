@@ -56,8 +56,6 @@ namespace UnityEngine
 	{
 		internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
-		public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-
 		public static Object Load(string path, Type type)
 		{
 			if (string.IsNullOrEmpty(path) || type == null) return null;

@@ -6,7 +6,6 @@ namespace UnityEngine
 	{
 		public float volume { get; set; } = 1f;
 		public bool mute { get; set; }
-		public AudioClip clip { get; set; }
 		public bool isPlaying { get; private set; }
 
 		public void Play() { isPlaying = true; }

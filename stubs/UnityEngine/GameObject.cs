@@ -13,7 +13,6 @@ namespace UnityEngine
 		/// <summary>An asset (a prefab placeholder from Resources): not in the scene, never awoken.</summary>
 		internal readonly bool isAsset;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
 
 		internal GameObject(string name, bool asset)
@@ -103,7 +102,6 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform => gameObject?.transform;
 		public override string name { get => gameObject?.name; set => gameObject.name = value; }
-		public string tag { get => gameObject.tag; set => gameObject.tag = value; }
 
 		/// <summary>Resets engine bookkeeping on a copy made by Instantiate.</summary>
 		internal virtual void OnCloned() { }
@@ -111,7 +109,6 @@ namespace UnityEngine
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 		public Component GetComponent(Type type) => gameObject.GetComponent(type);
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive) => gameObject.GetComponentsInChildren(type, includeInactive);
-		public T[] GetComponentsInChildren<T>() => Array.ConvertAll(GetComponentsInChildren(typeof(T), false), c => (T)(object)c);
 		public bool CompareTag(string tag) => gameObject.tag == tag;
 	}
 
@@ -162,7 +159,6 @@ namespace UnityEngine
 
 		internal override void OnCloned() { awoken = false; started = false; }
 		public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine);
-		public void StopAllCoroutines() => EngineHost.StopCoroutines(this);
 	}
 
 	public class ScriptableObject : Object

@@ -8,15 +8,8 @@ namespace UnityEngine
 	public static class Mathf
 	{
 		public static int Min(int a, int b) => a < b ? a : b;
-		public static float Min(float a, float b) => a < b ? a : b;
-		public static int Max(int a, int b) => a > b ? a : b;
-		public static float Max(float a, float b) => a > b ? a : b;
-		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
-		public static float Abs(float f) => Math.Abs(f);
 		public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
 		public static float Clamp01(float value) => Clamp(value, 0f, 1f);
-		public static bool Approximately(float a, float b) =>
-			Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8f);
 	}
 
 	[Serializable]
@@ -33,13 +26,10 @@ namespace UnityEngine
 		public float x, y, z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) : this(x, y, 0f) { }
 
 		public static Vector3 zero => new Vector3(0f, 0f, 0f);
 		public static Vector3 one => new Vector3(1f, 1f, 1f);
-		public static Vector3 up => new Vector3(0f, 1f, 0f);
 		public static Vector3 down => new Vector3(0f, -1f, 0f);
-		public static Vector3 forward => new Vector3(0f, 0f, 1f);
 
 		public float sqrMagnitude => x * x + y * y + z * z;
 		public float magnitude => (float)Math.Sqrt(sqrMagnitude);
@@ -58,8 +48,6 @@ namespace UnityEngine
 		public override int GetHashCode() => HashCode.Combine(x, y, z);
 
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) => a + (b - a) * Mathf.Clamp01(t);
-		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
-		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F2}, {1:F2}, {2:F2})", x, y, z);
 	}
 
@@ -71,8 +59,6 @@ namespace UnityEngine
 		public Color(float r, float g, float b) : this(r, g, b, 1f) { }
 		public static Color red => new Color(1f, 0f, 0f);
 		public static Color white => new Color(1f, 1f, 1f);
-		public static Color black => new Color(0f, 0f, 0f);
-		public static Color clear => new Color(0f, 0f, 0f, 0f);
 	}
 
 	[Serializable]
@@ -89,7 +75,6 @@ namespace UnityEngine
 	{
 		public Vector3 center { get; set; }
 		public Vector3 extents { get; set; }
-		public Vector3 size { get => extents * 2f; set => extents = value * 0.5f; }
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
 	}
 }

@@ -9,8 +9,6 @@ namespace UnityEngine
 	{
 		public static void Log(object message) => Console.Out.WriteLine(message ?? "Null");
 		public static void LogWarning(object message) => Console.Out.WriteLine("Warning: " + (message ?? "Null"));
-		public static void LogError(object message) => Console.Out.WriteLine("Error: " + (message ?? "Null"));
-		public static void LogException(Exception exception) => Console.Out.WriteLine("Error: " + exception);
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 	}
 
@@ -20,7 +18,6 @@ namespace UnityEngine
 		internal static System.Random rng = new System.Random(Seed);
 
 		public static float value => (float)rng.NextDouble();
-		public static float Range(float min, float max) => min + (max - min) * value;
 		/// <summary>An int from min up to but not including max (min when max &lt;= min).</summary>
 		public static int Range(int min, int max) => max > min ? rng.Next(min, max) : min;
 	}
@@ -36,10 +33,6 @@ namespace UnityEngine
 		public static void SetFloat(string key, float value) => values[key] = value;
 		public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
 		public static void SetInt(string key, int value) => values[key] = value;
-		public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
-		public static void SetString(string key, string value) => values[key] = value;
-		public static bool HasKey(string key) => values.ContainsKey(key);
-		public static void Save() { }
 	}
 }
 

@@ -13,7 +13,6 @@ namespace UnityEngine
 	{
 		public Vector3 position { get => transform.position; set => transform.position = value; }
 		public Vector3 velocity { get; set; }
-		public Vector3 angularVelocity { get; set; }
 		public bool isKinematic { get; set; }
 		public float maxAngularVelocity { get; set; } = 7f;
 		public float mass { get; set; } = 1f;
@@ -47,18 +46,6 @@ namespace UnityEngine
 		public Vector3 point { get; set; }
 		public float distance { get; set; }
 		public Collider collider { get; set; }
-		public Transform transform => collider?.transform;
-
-		/// <summary>The body on the collider's object or its nearest ancestor.</summary>
-		public Rigidbody rigidbody
-		{
-			get
-			{
-				for (Transform t = transform; t != null; t = t.parent)
-					if (t.GetComponent<Rigidbody>() is Rigidbody rb) return rb;
-				return null;
-			}
-		}
 	}
 
 	/// <summary>Made by the host and delivered with SendMessage("OnCollisionEnter", collision).</summary>
@@ -67,9 +54,6 @@ namespace UnityEngine
 		public Collision(Rigidbody rigidbody) { this.rigidbody = rigidbody; }
 
 		public Rigidbody rigidbody { get; }
-		public GameObject gameObject => rigidbody?.gameObject;
-		public Collider collider => rigidbody?.GetComponent<Collider>();
-		public Transform transform => rigidbody?.transform;
 	}
 
 	public static class Physics
@@ -120,12 +104,6 @@ namespace UnityEngine
 	{
 		/// <summary>The name's index in "layers" of ProjectSettings/TagManager.json; -1 if missing.</summary>
 		public static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(Layers(), layerName);
-
-		public static string LayerToName(int layer)
-		{
-			string[] layers = Layers();
-			return layer >= 0 && layer < layers.Length ? layers[layer] : "";
-		}
 
 		private static string[] Layers()
 		{

@@ -7,8 +7,6 @@ namespace UnityEngine
 		private Material _material;
 		private bool _own;
 
-		public bool enabled { get; set; } = true;
-
 		/// <summary>On first read makes this renderer its own copy of sharedMaterial, as Unity does.</summary>
 		public Material material
 		{
@@ -37,31 +35,11 @@ namespace UnityEngine
 		public Transform[] bones { get; set; } = new Transform[0];
 	}
 
-	public class TrailRenderer : Renderer
-	{
-		public float time { get; set; } = 5f;
-	}
+	public class TrailRenderer : Renderer { }
 
 	public class MeshFilter : Component
 	{
-		private Mesh _mesh;
-		private bool _own;
-
-		public Mesh sharedMesh { get => _mesh; set { _mesh = value; _own = false; } }
-
-		/// <summary>On first read makes this filter its own copy of sharedMesh, as Unity does.</summary>
-		public Mesh mesh
-		{
-			get
-			{
-				if (!_own) _mesh = new Mesh { name = _mesh == null ? "" : _mesh.name + " Instance" };
-				_own = true;
-				return _mesh;
-			}
-			set { _mesh = value; _own = true; }
-		}
-
-		internal override void OnCloned() { _own = false; }
+		public Mesh sharedMesh { get; set; }
 	}
 
 	public class ParticleSystem : Component
@@ -70,10 +48,6 @@ namespace UnityEngine
 		public float startLifetime { get; set; } = 5f;
 		/// <summary>How far the system has been simulated, in seconds.</summary>
 		public float time { get; set; }
-		public bool isPlaying { get; private set; }
-
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
 
 		/// <summary>Advances by t seconds (from 0 when restart), child systems too when asked.</summary>
 		public void Simulate(float t, bool withChildren = true, bool restart = true)

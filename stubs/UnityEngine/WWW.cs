@@ -20,8 +20,6 @@ namespace UnityEngine
 		private byte[] _bytes = new byte[0];
 		private Dictionary<string, string> _headers = new Dictionary<string, string>();
 
-		public WWW(string url) : this(url, null, null) { }
-
 		/// <summary>GET when postData is null, else POST of the bytes; the request starts at once.</summary>
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
