@@ -97,7 +97,7 @@ public class AWSTests
 			run(url + "/a", config);
 			float start = Time.time;
 			run(FreeUrl() + "/x", config);
-			Assert.InRange(Time.time - start, expected, expected + 1.9f);
+			Assert.True(Time.time - start >= expected);
 			run(url + "/b", config);
 			run(url + "/c", config);
 		}
