@@ -1,8 +1,7 @@
 /*
  * Tells the player a trick was unlocked. Setting takes the trick's shown name, how many seconds
- * to stay up (a negative value: until closed) and its gesture pattern.
+ * to stay up (a negative value: until closed) and its gesture pattern, which it does not show.
  */
-using Fenrivel.Trick;
 using UnityEngine;
 
 namespace Fenrivel.HUD
@@ -14,14 +13,11 @@ namespace Fenrivel.HUD
 
 		private float _timeLeft;
 
-		public GesturePattern m_gesturePattern { get; private set; }
-
 		public override void Setting(params object[] setting)
 		{
 			base.Setting(setting);
 			_trickNameLabel.text = (string)setting[0];
 			_timeLeft = (float)setting[1];
-			m_gesturePattern = (GesturePattern)setting[2];
 		}
 
 		private void Update()

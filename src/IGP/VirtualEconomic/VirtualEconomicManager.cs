@@ -14,18 +14,19 @@ namespace Fenrivel.IGP.VirtualEconomic
 	public class VirtualEconomicManager
 	{
 		private readonly PlayerProfile _localPlayerProfile;
+		private readonly IAPManager _iapManager;
 
 		public VirtualEconomicManager(PlayerProfile localPlayerProfile)
 		{
 			_localPlayerProfile = localPlayerProfile;
-			m_iapManager = new IAPManager();
+			_iapManager = new IAPManager();
 			m_customizeAssetCollection = new CustomizeAssetCollection();
 			m_partGoods = new List<VirtualGoodPart>();
 			m_colorGoods = new List<VirtualGoodColor>();
 			foreach ( NewPartInfo newPartInfo in m_customizeAssetCollection.m_newPartInfoDict.Values )
 			{
 				VirtualGoodPart good = m_customizeAssetCollection.IsBikePart( newPartInfo.m_part ) ? new VirtualGoodBikePart() : new VirtualGoodPart();
-				good.Initialize( newPartInfo, m_iapManager );
+				good.Initialize( newPartInfo, _iapManager );
 				m_partGoods.Add( good );
 			}
 			foreach ( CustomizationColorInfo colorInfo in m_customizeAssetCollection.m_availableColor )
@@ -38,12 +39,11 @@ namespace Fenrivel.IGP.VirtualEconomic
 			}
 		}
 
-		public IAPManager m_iapManager { get; private set; }
 		public CustomizeAssetCollection m_customizeAssetCollection { get; private set; }
 		public List<VirtualGoodPart> m_partGoods { get; private set; }
 		public List<VirtualGoodColor> m_colorGoods { get; private set; }
 
-		public bool IsOwnedOrFree( VirtualGood good )
+		private bool IsOwnedOrFree( VirtualGood good )
 		{
 			return good != null && ( good.m_isFree || _localPlayerProfile.m_skinSet.Contains( good.m_id ) );
 		}
