@@ -131,13 +131,6 @@ namespace Fenrivel
 		        }
 			
 		        _cachRigidbody.isKinematic = false;
-		        // Checked against the lowest point reached before this frame (none before the first),
-		        // since the block below moves it down to the current height.
-		        if(_lowestPoint != float.MaxValue && _cachRigidbody.position.y < _lowestPoint - 10.0f)
-		        {
-		        	Destroy(this.gameObject);
-		        	return;
-		        }
 		    	// A new low counts only past the contact offset, so resting jitter does not reset
 		    	// the target.
 		    	if(_lowestPoint > _cachRigidbody.position.y
@@ -189,6 +182,11 @@ namespace Fenrivel
 		        }
 		        
 		        _previousVelocity = _cachRigidbody.velocity;
+
+		        if(_cachRigidbody.position.y < _lowestPoint - 10.0f)
+		        {
+		        	Destroy(this.gameObject);
+		        }
 		    }
 		    
 		    /// <summary>

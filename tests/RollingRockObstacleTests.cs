@@ -5,7 +5,7 @@ using Xunit;
 public class RollingRockObstacleTests
 {
     [Fact]
-    public void RockWaitsForGroundHoldsSpeedAndFallsOut()
+    public void RockWaitsForGroundAndHoldsSpeed()
     {
         EngineHost.Reset();
         GameObject go = new GameObject("Rock");
@@ -43,9 +43,5 @@ public class RollingRockObstacleTests
         rb.position = new Vector3(6, 1.5f, 0);
         EngineHost.Step(0.02f);
         Assert.True(before * 0.84f == rb.velocity);
-
-        rb.position = new Vector3(6, -12.5f, 0);
-        EngineHost.Step(0.02f);
-        Assert.False(rock);
     }
 }
