@@ -144,7 +144,7 @@ public class CustomizationTests
     {
         using (BackendServer server = TestSupport.StartBackend(Users))
         {
-            LogIn("2");
+            PlayerProfile p = LogIn("2");
             FriendCustomizationSerialization f = Scene<FriendCustomizationSerialization>();
             f.SetPlayerUserID("3");
             Assert.Equal(Basic, Look(f));
@@ -152,6 +152,9 @@ public class CustomizationTests
             FriendCustomizationSerialization again = Scene<FriendCustomizationSerialization>();
             again.SetPlayerUserID("3");
             Assert.Equal(Pro, Look(again));
+            // a scene load destroys the friend views; logging out then calls none of them
+            EngineHost.LoadScene("GameScene");
+            p.LogOut();
         }
     }
 

@@ -166,7 +166,7 @@ public class CustomizeSerialization : MonoBehaviour {
 		playerProfile.SaveProfile();
 	}
 	
-	private void OnDestroy () {
+	protected virtual void OnDestroy () {
 		// Removes the handlers added in Initialize so the profile stops calling into this
 		// destroyed component.
 		_profile.me_onFinishLoadProfileAWS -= OnFinishLoadProfile;

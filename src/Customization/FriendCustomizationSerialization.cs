@@ -46,7 +46,8 @@ public class FriendCustomizationSerialization : CustomizeSerialization {
 			SetSkinToCurrentCharacterInPlayerProfile(pl);
 	}
 	
-	private void OnDestroy () {
+	protected override void OnDestroy () {
+		base.OnDestroy();
 		if(_profileManager!=null) {
 			_profileManager.me_onFinishLoadingEachProfile -= OnFinishLoadProfileAWS;
 		}
