@@ -8,16 +8,18 @@ public class AWSSigningTests
 {
     static readonly AWSCredentials Keys = new AWSCredentials("AKIDEXAMPLE", "wJalrXUtnFEMI/K7MDENG+bPxRfiCYEXAMPLEKEY");
 
-    // Expected values made once with botocore's SigV4Auth for the same request.
+    // Expected values made once with botocore's SigV4Auth for the same request. Header names
+    // sort by byte order: '-' (0x2D) before '_' (0x5F).
     [Fact]
     public void SignedPostMatchesBotocore()
     {
         EngineHost.Reset();
         AWSRequest request = new AWSRequest("https://dynamodb.us-east-1.amazonaws.com", Encoding.UTF8.GetBytes("{\"Limit\":5}"),
             new Dictionary<string, string> { { "host", "dynamodb.us-east-1.amazonaws.com" }, { "Content-Type", "application/x-amz-json-1.0" },
-                { "X-Amz-Target", "DynamoDB_20120810.ListTables" }, { "x-amz-date", "20150830T123600Z" } }, null, null);
+                { "X-Amz-Target", "DynamoDB_20120810.ListTables" }, { "x-amz-date", "20150830T123600Z" },
+                { "X-Amz-Meta-Foo_Bar", "one" }, { "X-Amz-Meta-Foo-Baz", "two" } }, null, null);
         Keys.AddAuthorizationSignature(ref request);
-        Assert.Equal("AWS4-HMAC-SHA256 Credential=AKIDEXAMPLE/20150830/us-east-1/dynamodb/aws4_request, SignedHeaders=content-type;host;x-amz-date;x-amz-target, Signature=260935698ffe9511cb59bf5b0ae981f9555d28fdc7fafac7cb937ae3dcb30aae", request.GetHeader("Authorization"));
+        Assert.Equal("AWS4-HMAC-SHA256 Credential=AKIDEXAMPLE/20150830/us-east-1/dynamodb/aws4_request, SignedHeaders=content-type;host;x-amz-date;x-amz-meta-foo-baz;x-amz-meta-foo_bar;x-amz-target, Signature=0928c1eec4e899c97dda03c8cd21e6ac8b37523c127b65fd592e40dd8212586c", request.GetHeader("Authorization"));
     }
 
     // Query keys sort by byte order (uppercase first), as SigV4 asks.

@@ -137,9 +137,9 @@ namespace Fenrivel.AWS {
 		/// Compare 2 headers follow AWS version 4 rules.
 		/// </summary>
 		private static int CompareSortHeader(KeyValuePair<string, StringBuilder> a, KeyValuePair<string, StringBuilder> b) {
-			// Orders by key alone with string.CompareTo; GetCanocialHeaders has already lowercased
+			// Orders by key alone, by character code; GetCanocialHeaders has already lowercased
 			// the keys, so case never decides the order.
-			return a.Key.CompareTo(b.Key);
+			return string.CompareOrdinal(a.Key, b.Key);
 		}
 
 		/// <summary>
