@@ -61,14 +61,6 @@ public class CustomizationTests
         return string.Join(" ", meshes);
     }
 
-    static PlayerProfile LogIn(string id)
-    {
-        PlayerProfile p = ApplicationFactory.GetLocalPlayerProfile();
-        p.LogIn(id, "token");
-        TestSupport.RunUntil(() => p.m_loadingStatus == EProfileLoadingFlag.DONE);
-        return p;
-    }
-
     [Fact]
     public void CatalogueBuildsTablesAndRejectsRepeatedIDs()
     {
@@ -97,7 +89,7 @@ public class CustomizationTests
         {
             CustomizeSerialization s = Scene<CustomizeSerialization>();
             Assert.Equal(Basic, Look(s));
-            PlayerProfile p = LogIn("1");
+            PlayerProfile p = TestSupport.LogIn("1");
             Assert.Equal(Pro, Look(s));
             Assert.Equal(220, ((Color32)s.m_characterCustomization.m_partSlots[0].m_renderer.sharedMaterial.color).r);
             Assert.Equal(Pro, Look(Scene<CustomizeSerialization>()));
@@ -111,7 +103,7 @@ public class CustomizationTests
             Assert.Equal(Pro, Look(s));
             p.LogOut();
             Assert.Equal(Basic, Look(s));
-            LogIn("2");
+            TestSupport.LogIn("2");
             Assert.Equal(Basic, Look(s));
             Assert.Equal("Ann", s.m_characterCustomization.m_characterName);
         }
@@ -123,7 +115,7 @@ public class CustomizationTests
         using (BackendServer server = TestSupport.StartBackend(Users))
         {
             CustomizeSerialization s = Scene<CustomizeSerialization>();
-            PlayerProfile p = LogIn("1");
+            PlayerProfile p = TestSupport.LogIn("1");
             Dictionary<EModelCategory, CustomSerializeInfo> look = s.GetModelCharacterSerializeInfo();
             s.SaveCustomizeInfoToProfile("Bob", new Dictionary<EModelCategory, CustomSerializeInfo> { { EModelCategory.BIKE, look[EModelCategory.BIKE] } }, p);
             look[EModelCategory.HUMANOID].m_colors[EColorMask.PRIMARY] = "Blue";
@@ -144,7 +136,7 @@ public class CustomizationTests
     {
         using (BackendServer server = TestSupport.StartBackend(Users))
         {
-            PlayerProfile p = LogIn("2");
+            PlayerProfile p = TestSupport.LogIn("2");
             FriendCustomizationSerialization f = Scene<FriendCustomizationSerialization>();
             f.SetPlayerUserID("3");
             Assert.Equal(Basic, Look(f));

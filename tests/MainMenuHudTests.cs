@@ -96,16 +96,6 @@ public class MainMenuHudTests
         return (T)_pm.GetComponentsInChildren(typeof(T), true)[0];
     }
 
-    static PlayerProfile LogIn(string id)
-    {
-        PlayerProfile profile = ApplicationFactory.GetLocalPlayerProfile();
-        bool done = false;
-        profile.me_onFinishLoadProfileAWS += (err, data, loading, p) => done = true;
-        profile.LogIn(id, "token" + id);
-        TestSupport.RunUntil(() => done);
-        return profile;
-    }
-
     static string Days(DailyDayPanel[] days)
     {
         return string.Join(" ", Array.ConvertAll(days, d => Get<UISprite>(d, "_itemSprite").spriteName + (Get<UILabel>(d, "_targetDayLabel").gameObject.activeSelf ? "+" : "")));
@@ -160,7 +150,7 @@ public class MainMenuHudTests
             DailyBonusPopup popup = P<DailyBonusPopup>();
             EngineHost.RunFrames(20, 0.1f);
             Assert.False(popup.m_isShowing);
-            PlayerProfile profile = LogIn("1");
+            PlayerProfile profile = TestSupport.LogIn("1");
             EngineHost.RunFrames(5, 0.1f);
             Assert.False(popup.m_isShowing);
             EngineHost.RunFrames(7, 0.1f);
@@ -218,14 +208,14 @@ public class MainMenuHudTests
             Menu();
             UISprite[] lights = Get<UISprite[]>(_bar, "_countLightList");
             Func<string> shown = () => string.Join(" ", Array.ConvertAll(lights, l => l.spriteName)) + " " + Label(_bar, "_nextHeartTimeLeft");
-            LogIn("1");
+            TestSupport.LogIn("1");
             EngineHost.Step(0.1f);
             Assert.Matches(@"^(light_on ){3}light_off light_off (07:5\d|08:00)$", shown());
-            PlayerProfile profile = LogIn("2");
+            PlayerProfile profile = TestSupport.LogIn("2");
             EngineHost.RunFrames(2, 0.1f);
             Assert.Equal(4, profile.m_heartCount);
             Assert.Matches(@"^(light_on ){4}light_off (08:1\d|08:20)$", shown());
-            LogIn("3");
+            TestSupport.LogIn("3");
             EngineHost.Step(0.1f);
             Assert.Equal("light_on light_on light_on light_on light_on 5", shown());
             Click(_bar, "_plusButton");

@@ -2,7 +2,9 @@
 // a reset engine; the backend stand-in is started on the port the game's config names.
 using System;
 using Backend;
+using Fenrivel.BikePlayer.Profile;
 using Fenrivel.Config;
+using Fenrivel.Factory;
 using UnityEngine;
 using Xunit;
 
@@ -25,6 +27,17 @@ static class TestSupport
         BackendServer server = new BackendServer(BackendPort(), dataFile);
         server.Start();
         return server;
+    }
+
+    /// <summary>Logs the local profile in and runs frames until its load has finished.</summary>
+    public static PlayerProfile LogIn(string id)
+    {
+        PlayerProfile profile = ApplicationFactory.GetLocalPlayerProfile();
+        bool done = false;
+        profile.me_onFinishLoadProfileAWS += (err, data, loading, p) => done = true;
+        profile.LogIn(id, "token" + id);
+        RunUntil(() => done);
+        return profile;
     }
 
     public static void RunUntil(Func<bool> done)
