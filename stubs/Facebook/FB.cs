@@ -39,8 +39,6 @@ namespace Facebook.Unity
 
     public interface IAppRequestResult : IResult
     {
-        string RequestID { get; }
-        IEnumerable<string> To { get; }
     }
 
     internal class GraphResult : IGraphResult, IAppRequestResult
@@ -48,8 +46,6 @@ namespace Facebook.Unity
         public string Error { get; set; }
         public IDictionary<string, object> ResultDictionary { get; set; }
         public Texture2D Texture { get; set; }
-        public string RequestID { get; set; }
-        public IEnumerable<string> To { get; set; }
     }
 
     internal class FacebookCallbackRunner : MonoBehaviour
@@ -98,11 +94,6 @@ namespace Facebook.Unity
             return IsLoggedIn;
         }
 
-        public static void LogOut()
-        {
-            _userID = null;
-        }
-
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback, IDictionary<string, string> formData)
         {
             GraphResult result = Answer(query.Trim('/').Split('/'), method, formData ?? new Dictionary<string, string>());
@@ -124,7 +115,7 @@ namespace Facebook.Unity
                         _appRequests[recipient] = new List<object>();
                     _appRequests[recipient].Add(new Dictionary<string, object> { { "id", requestID }, { "message", message }, { "from", _userID } });
                 }
-                result = new GraphResult { ResultDictionary = new Dictionary<string, object> { { "request", requestID }, { "to", recipients } }, RequestID = requestID, To = recipients };
+                result = new GraphResult { ResultDictionary = new Dictionary<string, object> { { "request", requestID }, { "to", recipients } } };
             }
             Deliver(() => { if (callback != null) callback(result); });
         }

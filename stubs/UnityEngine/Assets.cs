@@ -44,7 +44,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; internal set; } = "";
-		public byte[] bytes { get; internal set; } = new byte[0];
 	}
 
 	/// <summary>
@@ -65,7 +64,7 @@ namespace UnityEngine
 			{
 				foreach (string ext in new[] { ".txt", ".json", ".csv", ".bytes" })
 					if (File.Exists(file + ext))
-						return cache[path] = new TextAsset { text = File.ReadAllText(file + ext), bytes = File.ReadAllBytes(file + ext), name = name };
+						return cache[path] = new TextAsset { text = File.ReadAllText(file + ext), name = name };
 				return null;
 			}
 			if (!File.Exists(file + ".json") || !(Blank(type, name, false) is Object obj)) return null;

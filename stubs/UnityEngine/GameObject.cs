@@ -85,7 +85,7 @@ namespace UnityEngine
 			foreach (Transform t in go.transform.children) Collect(t.gameObject, type, includeInactive, found);
 		}
 
-		public static GameObject Find(string name) => EngineHost.objects.Find(go => !go.destroyed && go.name == name && go.activeInHierarchy);
+		public static GameObject Find(string name) => EngineHost.objects.Find(go => go.name == name && go.activeInHierarchy);
 
 		public void SendMessage(string methodName) => SendMessage(methodName, null);
 
@@ -113,7 +113,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Position only: no rotation; world position = parent's position + localPosition.</summary>
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform parentRaw;
 		internal readonly List<Transform> children = new List<Transform>();
@@ -145,7 +145,6 @@ namespace UnityEngine
 
 		public int childCount => children.Count;
 		public Transform GetChild(int index) => children[index];
-		public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 	}
 
 	public class Behaviour : Component

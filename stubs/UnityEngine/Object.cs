@@ -115,7 +115,7 @@ namespace UnityEngine
 		{
 			foreach (GameObject go in EngineHost.objects)
 			{
-				if (go.destroyed || !go.activeInHierarchy) continue;
+				if (!go.activeInHierarchy) continue;
 				if (type.IsInstanceOfType(go)) return go;
 				foreach (Component c in go.components)
 					if (type.IsInstanceOfType(c)) return c;

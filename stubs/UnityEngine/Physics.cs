@@ -69,7 +69,7 @@ namespace UnityEngine
 			float best = maxDistance;
 			foreach (GameObject go in EngineHost.objects)
 			{
-				if (go.destroyed || !go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
+				if (!go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
 				foreach (Component c in go.components)
 				{
 					if (!(c is BoxCollider box) || !box.enabled) continue;

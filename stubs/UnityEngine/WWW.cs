@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's scripting API, written for running the game's scripts outside
 // the engine. WWW: a real HTTP request run on a background task; a coroutine can yield it.
 using System;
+using System.Buffers.Binary;
 using System.Collections.Generic;
 using System.Net.Http;
 using System.Net.Sockets;
@@ -52,8 +53,6 @@ namespace UnityEngine
 				bool refused = e is SocketException || e.InnerException is SocketException
 					|| (e as HttpRequestException)?.HttpRequestError == HttpRequestError.ConnectionError;
 				error = refused ? "Couldn't connect to host" : e.Message;
-				body = new byte[0];
-				received = new Dictionary<string, string>();
 			}
 			lock (gate)
 			{
@@ -88,7 +87,7 @@ namespace UnityEngine
 			byte[] b = bytes;
 			if (b.Length < 24 || b[0] != 0x89 || Encoding.ASCII.GetString(b, 1, 3) != "PNG" || Encoding.ASCII.GetString(b, 12, 4) != "IHDR")
 				return new Texture2D(8, 8);
-			return new Texture2D(b[16] << 24 | b[17] << 16 | b[18] << 8 | b[19], b[20] << 24 | b[21] << 16 | b[22] << 8 | b[23]);
+			return new Texture2D(BinaryPrimitives.ReadInt32BigEndian(b.AsSpan(16)), BinaryPrimitives.ReadInt32BigEndian(b.AsSpan(20)));
 		}
 
 		public static string EscapeURL(string s) => s == null ? null : Uri.EscapeDataString(s);
