@@ -22,7 +22,8 @@ public class AWSSigningTests
         Assert.Equal("AWS4-HMAC-SHA256 Credential=AKIDEXAMPLE/20150830/us-east-1/dynamodb/aws4_request, SignedHeaders=content-type;host;x-amz-date;x-amz-meta-foo-baz;x-amz-meta-foo_bar;x-amz-target, Signature=0928c1eec4e899c97dda03c8cd21e6ac8b37523c127b65fd592e40dd8212586c", request.GetHeader("Authorization"));
     }
 
-    // Query keys sort by byte order (uppercase first), as SigV4 asks.
+    // Query keys sort by byte order (uppercase first), as SigV4 asks; a key without '=' signs
+    // with an empty value.
     [Fact]
     public void SignedGetWithQueryMatchesBotocore()
     {
@@ -31,6 +32,9 @@ public class AWSSigningTests
             new Dictionary<string, string> { { "host", "iam.amazonaws.com" }, { "x-amz-date", "20150830T023600Z" } },
             new Dictionary<string, string> { { "Version", "2010-05-08" }, { "marker", "a b" }, { "Action", "ListUsers" } }, null);
         Assert.Equal("AWS4-HMAC-SHA256 Credential=AKIDEXAMPLE/20150830/us-east-1/iam/aws4_request, SignedHeaders=host;x-amz-date, Signature=508c19635e61f73201d6037bfc07cf60e0804e41226b97ab27605122af6472ad", Keys.GetAuthorizationSignature(request));
+        request = new AWSRequest("https://s3.amazonaws.com/examplebucket?acl", null,
+            new Dictionary<string, string> { { "host", "s3.amazonaws.com" }, { "x-amz-date", "20150830T023600Z" } }, null, null);
+        Assert.Equal("AWS4-HMAC-SHA256 Credential=AKIDEXAMPLE/20150830/us-east-1/s3/aws4_request, SignedHeaders=host;x-amz-date, Signature=be68a7cc2e2e3fe3c95b451b84ac744d773c886a1167135e3ec23b900e5833a5", Keys.GetAuthorizationSignature(request));
     }
 
     [Fact]

@@ -190,12 +190,13 @@ namespace Fenrivel.AWS {
 		/// </summary>
 		private KeyValuePair<string, string>[] GetCanocialQueryStr(Uri uri) {
 			// Uri.Query begins with '?', which Substring(1) drops; each '&'-separated part is
-			// split at '=', so ?b=2&a=1 yields (b,2),(a,1) and then sorts to (a,1),(b,2).
+			// split at '=', so ?b=2&a=1 yields (b,2),(a,1) and then sorts to (a,1),(b,2); a part
+			// without '=', such as ?acl, gets an empty value.
 			string[] rawQueryStr = uri.Query.Substring(1).Split('&');
 			KeyValuePair<string, string>[] queryStr = new KeyValuePair<string, string>[rawQueryStr.Length];
 			for(int i = 0; i < rawQueryStr.Length; i++) {
 				string[] keyValue = rawQueryStr[i].Split('=');
-				queryStr[i] = new KeyValuePair<string, string>(keyValue[0], keyValue[1]);
+				queryStr[i] = new KeyValuePair<string, string>(keyValue[0], keyValue.Length > 1 ? keyValue[1] : string.Empty);
 			}
 			//Task 1-3. sort query string.
 			Array.Sort(queryStr, CompareQueryString);
