@@ -69,7 +69,7 @@ namespace Fenrivel
 		        
 		        // For example, a speed of 6 with half-height 0.5 gives a cap of 18 radians per
 		        // second, so spin can keep up with a roll at that speed.
-		        if(!float.IsNaN(m_userDefineSpeed) && m_userDefineSpeed > _cachRigidbody.maxAngularVelocity)
+		        if(!float.IsNaN(m_userDefineSpeed) && m_userDefineSpeed / _size > _cachRigidbody.maxAngularVelocity)
 		        {
 		        	_cachRigidbody.maxAngularVelocity = 1.5f * m_userDefineSpeed / _size;
 		        }

@@ -15,6 +15,7 @@ public class RollingRockObstacleTests
         RollingRockObstacle rock = go.AddComponent<RollingRockObstacle>();
         rock.m_userDefineSpeed = 4f;
         EngineHost.RunFrames(200, 0.02f);
+        Assert.Equal(12f, rb.maxAngularVelocity); // speed 4 at half-height 0.5 needs 8, over the default 7
         Assert.True(rb.isKinematic);
         Assert.Equal(Vector3.zero, rb.velocity);
 
