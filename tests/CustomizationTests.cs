@@ -144,6 +144,11 @@ public class CustomizationTests
             FriendCustomizationSerialization again = Scene<FriendCustomizationSerialization>();
             again.SetPlayerUserID("3");
             Assert.Equal(Pro, Look(again));
+            // another view's load of another user (9 has no look) changes only that view
+            again.SetPlayerUserID("9");
+            TestSupport.RunUntil(() => ApplicationFactory.GetProfileManager().IsProfileDataReady("9", EProfileAWSDataFlag.CHARACTER_INFO));
+            Assert.Equal(Basic, Look(again));
+            Assert.Equal(Pro, Look(f));
             // a scene load destroys the friend views; logging out then calls none of them
             EngineHost.LoadScene("GameScene");
             p.LogOut();

@@ -21,6 +21,8 @@ public class FriendCustomizationSerialization : CustomizeSerialization {
 	
 	private List<string> _friendUserIDs = new List<string> ();
 	
+	private string _shownUserID;
+	
 	
 	public override bool Initialize () {
 		if (base.Initialize()) {
@@ -32,15 +34,17 @@ public class FriendCustomizationSerialization : CustomizeSerialization {
 	}
 	
 	/// <summary>
-	/// Runs for every profile the manager finishes loading, so the profile loaded most recently is
-	/// the one shown.
+	/// Runs for every profile the manager finishes loading; only a finished load of the user asked
+	/// for last is shown.
 	/// </summary>
 	private void OnFinishLoadProfileAWS (string err, EProfileAWSDataFlag awsDataStatus, EProfileLoadingFlag loadingStatus, PlayerProfile playerProfile) {
-		SetSkinToCurrentCharacterInPlayerProfile( playerProfile);
+		if (playerProfile.m_userID == _shownUserID && loadingStatus == EProfileLoadingFlag.DONE)
+			SetSkinToCurrentCharacterInPlayerProfile( playerProfile);
 	}
 	
 	
 	public void SetPlayerUserID(string userID) {
+		_shownUserID = userID;
 		PlayerProfile pl = _profileManager.GetOrLoadProfile(userID, EProfileAWSDataFlag.CHARACTER_INFO, 2);
 		if(_profileManager.IsProfileDataReady(userID, EProfileAWSDataFlag.CHARACTER_INFO))
 			SetSkinToCurrentCharacterInPlayerProfile(pl);
