@@ -222,7 +222,7 @@ namespace Fenrivel.AWS {
 		}
 
 		private string HashCanocial(SHA256 sha256, string canocial) {
-			byte[] hashValue = sha256.ComputeHash(UTF8Encoding.UTF8.GetBytes(canocial.ToString()));
+			byte[] hashValue = sha256.ComputeHash(UTF8Encoding.UTF8.GetBytes(canocial));
 			return AWSCredentialsUtility.Byes2LowerHexStr(hashValue).ToString();
 		}
 		/// <summary>

@@ -26,9 +26,7 @@ namespace Fenrivel.AWS {
 			// DateTime is returned, and every derived string then comes from that value.
 			if(awsRequest.HaveHeader("x-amz-date")) {
 				//Use x-amz-date instead because c# WWW can't access Date header.
-				DateTime accessTime = DateTime.ParseExact(awsRequest.GetHeader("x-amz-date"), "yyyyMMddTHHmmssZ", CultureInfo.InvariantCulture);
-
-				return accessTime;
+				return DateTime.ParseExact(awsRequest.GetHeader("x-amz-date"), "yyyyMMddTHHmmssZ", CultureInfo.InvariantCulture);
 			} else if(awsRequest.HaveHeader("Date")) {
 				return DateTime.Parse(awsRequest.GetHeader("Date"));
 			} else if(awsRequest.HaveHeader("date")) {

@@ -51,7 +51,6 @@ namespace Fenrivel.AWS {
 
 		public override IEnumerator StartRequestCoroutine() {
 
-			WWW www = null;
 			AWSElasticReponse response = null;
 			// The URL and headers are read once, so every attempt resends the same query string,
 			// including any cache-bypass value, and the same signature.
@@ -59,7 +58,7 @@ namespace Fenrivel.AWS {
 			Dictionary<string, string> header = GetHeaders();
 
 			while(true) {
-				www = new WWW(fullUrl, _postData, header);
+				WWW www = new WWW(fullUrl, _postData, header);
 				yield return www;
 				response = new AWSElasticReponse(www);
 				if(string.IsNullOrEmpty(response.m_error) == false) {

@@ -173,10 +173,9 @@ namespace Fenrivel.AWS {
 		/// Do Request To AWS.
 		/// </summary>
 		public virtual IEnumerator StartRequestCoroutine() {
-			WWW www = null;
 			string fullUrl = GetFullURL();
 			Dictionary<string, string> header = GetHeaders();
-			www = new WWW(fullUrl, _postData, header);
+			WWW www = new WWW(fullUrl, _postData, header);
 			// Yielding the WWW resumes the coroutine only after the download completes.
 			yield return www;
 			if(_callback != null) {

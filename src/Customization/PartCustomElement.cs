@@ -90,7 +90,7 @@ public class PartCustomElement {
 	/// any shared bit counts.
 	/// </summary>
 	public bool HasColorMask(EColorMask colorMask) {
-		return ( _maskColor & (byte)colorMask)  > 0 ? true : false;
+		return ( _maskColor & (byte)colorMask)  > 0;
 	}
 }
 }

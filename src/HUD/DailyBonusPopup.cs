@@ -38,10 +38,8 @@ namespace Fenrivel.HUD
             // setting[0] must be a string and setting[1] a Dictionary<string,int>; other types
             // throw InvalidCastException, and fewer than two entries throw
             // IndexOutOfRangeException.
-            var type = setting[0];
-            string bonusType = ((string)type);
-            var bonus = setting[1];
-            Dictionary<string, int> bonusDict = ((Dictionary<string, int>)bonus);
+            string bonusType = (string)setting[0];
+            Dictionary<string, int> bonusDict = (Dictionary<string, int>)setting[1];
             // The day count defaults to 1 and is capped at 5, so a streak of 7 shows day 5 as
             // today.
             int count = 1;

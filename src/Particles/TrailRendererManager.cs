@@ -34,8 +34,8 @@ namespace Fenrivel.Particles
 			_dumpedTrailRendererInstanceList = new List<GameObject>();
 			_emitTrail = false;
 
-			RegisterCallBackForEvent(new OnEventWithNoArgument(OnRestartTrail),  global::Fenrivel.Events.EMTBEventType.GAME_RESET);
-			RegisterCallBackForEvent(new OnEventWithNoArgument(OnRestartTrail),  global::Fenrivel.Events.EMTBEventType.RETRY_AT_CHECK_POINT);
+			RegisterCallBackForEvent(new OnEventWithNoArgument(OnRestartTrail),  EMTBEventType.GAME_RESET);
+			RegisterCallBackForEvent(new OnEventWithNoArgument(OnRestartTrail),  EMTBEventType.RETRY_AT_CHECK_POINT);
 		}
 
 		private void OnRestartTrail()

@@ -65,7 +65,6 @@ namespace Fenrivel.HUD.ContentNoticeHUD
 			trickDataManager.GetUnlockTricks(prevLevel, prevPlayCount, prevAllowGesturePatternList);
 			trickDataManager.GetUnlockTricks(currentLevel, currentPlayCount, allowGesturePatternList);
             
-			GesturePattern gesturePattern = null;
 			// Patterns are queued only when the current list is longer; for example prev {A,B} and
 			// current {A,B,C} queues C. Equal lengths queue nothing even if the contents differ.
 			if(allowGesturePatternList.Count > prevAllowGesturePatternList.Count)
@@ -76,8 +75,7 @@ namespace Fenrivel.HUD.ContentNoticeHUD
 					// appear in both lists for it to count as already known.
 					if(!prevAllowGesturePatternList.Contains(allowGesturePatternList[t]))
 					{
-						gesturePattern = allowGesturePatternList[t];
-						_pendingNewUnlockedGesturePattern.Add(gesturePattern);
+						_pendingNewUnlockedGesturePattern.Add(allowGesturePatternList[t]);
 					}
 				}
 			}
