@@ -239,14 +239,14 @@ namespace Fenrivel.AWS {
 					// A host with a single label before .amazonaws.com stops at the marker itself,
 					// so its region stays empty.
 					if(i < endNamespaceIndex && i > namespaceStartIndex) {
-						int isAwsSTartIndex = i + 1;
+						int regionStartIndex = i + 1;
 						// The region is rewritten at every later period, and the last period is
 						// the marker, so the region spans everything between the first period and
 						// .amazonaws.com, e.g. us-east-1.
 						for(i = i + 1; i <= endNamespaceIndex; i++) {
 							//Region ends at the last period before ".amazonaws.com".
 							if(endPointUrl[i] == '.') {
-								region = endPointUrl.Substring(isAwsSTartIndex, i - isAwsSTartIndex);
+								region = endPointUrl.Substring(regionStartIndex, i - regionStartIndex);
 							}
 						}
 					}

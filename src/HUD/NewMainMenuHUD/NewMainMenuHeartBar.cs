@@ -49,9 +49,9 @@ namespace Fenrivel.HUD.NewMainMenuHUD
             if (_prevCountHeart != _playerProfile.m_heartCount)
             {
                 _prevCountHeart = _playerProfile.m_heartCount;
-                // Five is fixed, so _countLightList needs at least five entries. For example, a
-                // count of 3 lights indices 0 to 2 and dims 3 and 4.
-                for(int i = 0; i < 5; ++i)
+                // One light per heart up to MAX_HEART (five), so _countLightList needs at least five
+                // entries. For example, a count of 3 lights indices 0 to 2 and dims 3 and 4.
+                for(int i = 0; i < PlayerProfile.MAX_HEART; ++i)
                 {
                     if(i < _playerProfile.m_heartCount)
                     {
