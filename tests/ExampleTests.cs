@@ -6,7 +6,7 @@ using Xunit;
 
 public class ExampleTests
 {
-    // J0: the example host runs the main menu and the game scene against the backend stand-in and its shipped users.
+    // The example host runs the main menu and the game scene against the backend stand-in and its shipped users.
     [Fact]
     public void ExampleRunsMainMenuThenGameScene()
     {

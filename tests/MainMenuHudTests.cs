@@ -101,7 +101,7 @@ public class MainMenuHudTests
         return string.Join(" ", Array.ConvertAll(days, d => Get<UISprite>(d, "_itemSprite").spriteName + (Get<UILabel>(d, "_targetDayLabel").gameObject.activeSelf ? "+" : "")));
     }
 
-    [Fact] // J18: a level-up's new tricks, one at a time, 3 s apart, never over a popup or loading
+    [Fact] // A level-up's new tricks, one at a time, 3 s apart, never over a popup or loading
     public void LevelUpShowsEachNewTrickApart()
     {
         EngineHost.Reset();
@@ -141,7 +141,7 @@ public class MainMenuHudTests
         Assert.False(profile.m_newPlayCount);
     }
 
-    [Fact] // J19: the login bonus shows once, a second after login; none is left after it
+    [Fact] // The login bonus shows once, a second after login; none is left after it
     public void DailyBonusShowsOnceAfterLogIn()
     {
         using (BackendServer server = TestSupport.StartBackend("{\"1\": {\"loginBonus\": {\"type\": \"daily\", \"bonus\": {\"count\": 3, \"coins\": 100}}}}"))
@@ -167,7 +167,7 @@ public class MainMenuHudTests
         }
     }
 
-    [Fact] // J20: day panels, prize and title for each bonus kind; OK hides
+    [Fact] // Day panels, prize and title for each bonus kind; OK hides
     public void DailyBonusPopupSetsItsDays()
     {
         EngineHost.Reset();
@@ -197,7 +197,7 @@ public class MainMenuHudTests
         Assert.False(popup.m_isShowing);
     }
 
-    [Fact] // J21: lights and countdown; due hearts are added (at most five); plus opens the shop
+    [Fact] // Lights and countdown; due hearts are added (at most five); plus opens the shop
     public void HeartBarShowsAndRefillsHearts()
     {
         long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
@@ -223,7 +223,7 @@ public class MainMenuHudTests
         }
     }
 
-    [Fact] // J22: menu music follows the saved settings, stays single, and plays by scene
+    [Fact] // Menu music follows the saved settings, stays single, and plays by scene
     public void MusicMenuFollowsSettingsAndScenes()
     {
         EngineHost.Reset();

@@ -14,13 +14,11 @@ namespace Fenrivel.HUD.NewMainMenuHUD
 {
     public class NewMainMenuAddFriendButton : MonoBehaviour
     {
-        // Fields
         private FacebookManager _facebookManager;
         private NGUIHelper _nguiHelper;
         [SerializeField]
         private PopupManager _popupManager;
 
-        // Methods
         private void Start()
         {
             _facebookManager = ApplicationFactory.GetFacebookManager();
