@@ -156,7 +156,7 @@ namespace Fenrivel.Facebook
                 return EFBRequestErrorType.APIPermissionError;
             else if (code == GetAPICallSuccessButReturnErrorCode())
                 return EFBRequestErrorType.APICallSuccessButReturnError;
-            else if (code == FBRequestError.GetHttpErrorCode())
+            else if (code == GetHttpErrorCode())
                 return EFBRequestErrorType.HttpError;
 
 
@@ -198,7 +198,7 @@ namespace Fenrivel.Facebook
             {
                 // A bare string payload becomes the message, and the -1001 marker code makes the
                 // type resolve to APICallSuccessButReturnError.
-                return new FBRequestError(jsonObj as string, "API call success but return error.", FBRequestError.GetAPICallSuccessButReturnErrorCode());
+                return new FBRequestError(jsonObj as string, "API call success but return error.", GetAPICallSuccessButReturnErrorCode());
             }
 
             // Any other payload type, such as a list or a number, ends here.
