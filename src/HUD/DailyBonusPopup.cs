@@ -104,8 +104,6 @@ namespace Fenrivel.HUD
                 // Both "diamonds" and "coins" must be present here, or the indexer throws
                 // KeyNotFoundException.
                 _prizeItemGotLabel.text = string.Format(GameLocalizationManager.GetTranslateText("FirstLoginBonusInfo"), bonusDict["diamonds"], bonusDict["coins"]);
-                float scaleRatio = _prizeGotSprite.transform.localScale.x;
-                _prizeGotSprite.MakePixelPerfect();
                 for (int i = 0; i < _dailyDayPanelList.Length; i++)
                 {
                     // On first login the first panel is shown as tomorrow and no panel as today.
@@ -118,6 +116,7 @@ namespace Fenrivel.HUD
                         _dailyDayPanelList[i].SetDayType(DailyDayPanel.EDayType.EDT_FUTURE, DailyDayPanel.EBonusType.EBT_UNKNOWN, i + 1);
                     }
                 }
+                float scaleRatio = _prizeGotSprite.transform.localScale.x;
                 _prizeGotSprite.MakePixelPerfect();
                 scaleRatio      = scaleRatio / _prizeGotSprite.transform.localScale.x;
                 _prizeGotSprite.transform.localScale *= scaleRatio;
